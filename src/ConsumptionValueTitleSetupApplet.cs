@@ -129,7 +129,7 @@ namespace Welririx.Billing
 
                         r = icnvts.LoadByKey();
                     }
-                    else
+                    else if (r.IsSuccess)
                     {
                         icnvts.ConsumptionValueTitleSetupKey = m_ConsumptionValueTitleSetupKey;
 
