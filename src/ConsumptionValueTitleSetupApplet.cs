@@ -151,19 +151,17 @@ namespace Welririx.Billing
                     }
                     else
                     {
-                        // The numeric codes passed to Result match the ResultCodesApplet values: 1
-                        // for a failed operation, 0 for a null component.
-                        r += new Result(this, 1, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_InitialLoadUnabletoLoadComponent"));
+                        r += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_InitialLoadUnabletoLoadComponent"));
                     }
                 }
                 else
                 {
-                    r += new Result(this, 0, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_InitialLoadNullComponentValue"));
+                    r += new Result(this, ResultCodesApplet.NULLComponentInCompList, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_InitialLoadNullComponentValue"));
                 }
             }
             else
             {
-                r += new Result(this, 1, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_IniialLoadFailed"));
+                r += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_IniialLoadFailed"));
             }
 
             return r;
@@ -215,7 +213,7 @@ namespace Welririx.Billing
             }
             else
             {
-                r += new Result(this, 0, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_DefaultSaveRuleNullComponent"));
+                r += new Result(this, ResultCodesApplet.NULLComponentInCompList, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("ConsumptionValueTitleSetupApplet_DefaultSaveRuleNullComponent"));
             }
 
             return r;
